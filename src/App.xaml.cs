@@ -1,0 +1,10 @@
+using System.Windows;
+
+namespace FileEncryption
+{
+    public partial class App : Application
+    {
+        public static MainWindow mainWindow;
+        
+    }
+}
