@@ -52,10 +52,20 @@ namespace FileEncryption
                 }
                 aes.Mode = CipherMode.CBC;
                 aes.IV = iv;
-                using (CryptoStream crypto = new CryptoStream(stream, aes.CreateDecryptor(), CryptoStreamMode.Read))
-                using (FileStream target = File.Create(output))
+                // Decrypt into a temp file first, so a damaged file never overwrites the output.
+                string temp = Path.GetTempFileName();
+                try
                 {
-                    crypto.CopyTo(target);
+                    using (CryptoStream crypto = new CryptoStream(stream, aes.CreateDecryptor(), CryptoStreamMode.Read))
+                    using (FileStream target = File.Create(temp))
+                    {
+                        crypto.CopyTo(target);
+                    }
+                    File.Copy(temp, output, true);
+                }
+                finally
+                {
+                    File.Delete(temp);
                 }
             }
             return output;

@@ -60,9 +60,9 @@ namespace FileEncryption
                     string written = decrypt ? FileCrypto.Decrypt(file, txtPassword.Password) : FileCrypto.Encrypt(file, txtPassword.Password);
                     ShowMessage("Written: " + written);
                 }
-                catch (CryptographicException)
+                catch (CryptographicException ex)
                 {
-                    ShowMessage("Wrong password.");
+                    ShowMessage(ex.Message);
                 }
                 catch (Exception ex)
                 {

@@ -42,5 +42,18 @@ namespace FileEncryption.Tests
             Assert.Throws<CryptographicException>(() => FileCrypto.Decrypt(encrypted, "wrong"));
             Assert.False(File.Exists(file));
         }
+
+        [Fact]
+        public void DamagedFileThrowsAndKeepsTheOriginal()
+        {
+            string file = Path.Combine(dir, "letter.txt");
+            File.WriteAllText(file, "A letter that nobody else should read.");
+            string encrypted = FileCrypto.Encrypt(file, "right");
+            byte[] bytes = File.ReadAllBytes(encrypted);
+            File.WriteAllBytes(encrypted, bytes.Take(bytes.Length - 1).ToArray());
+
+            Assert.ThrowsAny<CryptographicException>(() => FileCrypto.Decrypt(encrypted, "right"));
+            Assert.Equal("A letter that nobody else should read.", File.ReadAllText(file));
+        }
     }
 }
