@@ -30,7 +30,7 @@ namespace FileEncryption
             }
             else
             {
-                string drive = System.IO.Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.System));
+                string drive = Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.System));
                 var str = drive + "Temp\\";
                 if (!Directory.Exists(str))
                 {

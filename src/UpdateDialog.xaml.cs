@@ -95,7 +95,7 @@ namespace FileEncryption
                     System.Windows.Input.Mouse.OverrideCursor = null;
                 }
             }
-            Version vrsn = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
+            Version vrsn = Assembly.GetExecutingAssembly().GetName().Version;
             if (vrsn.CompareTo(SLatestVersion) < 0)
             {
                 var v = SLatestVersion.Major.ToString() + "." + SLatestVersion.Minor.ToString() + "." + SLatestVersion.Build.ToString() + "." +
