@@ -71,8 +71,8 @@ namespace FileEncryption
         }
         void client_DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
         {
-            double bytesIn = double.Parse(e.BytesReceived.ToString());
-            double totalBytes = double.Parse(e.TotalBytesToReceive.ToString());
+            double bytesIn = e.BytesReceived;
+            double totalBytes = e.TotalBytesToReceive;
             double percentage = bytesIn / totalBytes * 100;
             progressBar.Value = int.Parse(Math.Truncate(percentage).ToString());
         }
